@@ -1,0 +1,8 @@
+using UnityEngine;
+public enum eWaterShaderType
+{
+	None,
+	WaterDiffuse,
+	WaterHeightmap,
+	WaterSimple
+}
