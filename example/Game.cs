@@ -197,7 +197,7 @@ public class Game {
 			break;
 		case "touch" when w.Length == 3:
 			GameObject runner = w [1] == "krishna" ? player.krishna.gameObject : w [1] == "balaram" ? player.balaram.gameObject : w [1] == "player" ? player.gameObject : null;
-			GameObject other = Engine.objects.FirstOrDefault (o => o.activeInHierarchy && o.CompareTag (w [2]) && o.transform.childCount == 0);
+			GameObject other = Touchable (w [2]);
 			if (runner == null || other == null) {
 				Console.WriteLine ("Nothing to touch: " + line);
 				return false;
@@ -219,6 +219,11 @@ public class Game {
 		}
 		Engine.Frame ();
 		return true;
+	}
+
+	//what touch takes: an active object with that tag, a single one (a coin, not its row)
+	public static GameObject Touchable (string tag) {
+		return Engine.objects.FirstOrDefault (o => o.activeInHierarchy && o.CompareTag (tag) && o.transform.childCount == 0);
 	}
 
 	static MethodInfo Button (MonoBehaviour script, string name) {

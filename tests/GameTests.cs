@@ -99,7 +99,7 @@ public class GameTests {
 	public void EnteringATrackPutsTheOtherAheadAnew () {
 		Game g = new Game ();
 		Run (g, "PlayGame");
-		GameObject coin = Engine.objects.First (o => o.activeInHierarchy && o.CompareTag ("Coin") && o.transform.childCount == 0);
+		GameObject coin = Game.Touchable ("Coin");
 		Run (g, "touch krishna Coin", "touch player Track2");
 		Assert.True (coin.activeSelf);
 		Transform[] tracks = g.player.tracks.Select (t => t.transform).ToArray ();
@@ -131,7 +131,7 @@ public class GameTests {
 		PlayerPrefs.SetInt ("Coins", 5);
 		Game g = new Game ();
 		Run (g, "PlayGame");
-		GameObject coin = Engine.objects.First (o => o.activeInHierarchy && o.CompareTag ("Coin") && o.transform.childCount == 0);
+		GameObject coin = Game.Touchable ("Coin");
 		Run (g, "touch krishna Coin", "touch balaram Coin");
 		Assert.False (coin.activeSelf);
 		Assert.Equal ("Coin :2", g.player.CoinText.text);

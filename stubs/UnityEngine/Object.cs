@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine {
 	public class Object {
@@ -138,10 +139,7 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		public static Camera main {
 			get {
-				foreach (GameObject o in Engine.objects)
-					if (o.activeInHierarchy && o.CompareTag ("MainCamera") && o.GetComponent<Camera> ())
-						return o.GetComponent<Camera> ();
-				return null;
+				return Engine.objects.Where (o => o.activeInHierarchy && o.CompareTag ("MainCamera")).Select (o => o.GetComponent<Camera> ()).FirstOrDefault (c => c);
 			}
 		}
 	}
