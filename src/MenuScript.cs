@@ -90,7 +90,6 @@ public class MenuScript : MonoBehaviour {
 		PlayerPrefs.SetInt ("lax1", 1);
 
 
-		PlayerPrefs.SetInt (("players"), 0);
 		index = PlayerPrefs.GetInt ("players", 0);
 
 		individualPlayer [0].animationUpdate ();
@@ -140,8 +139,6 @@ public class MenuScript : MonoBehaviour {
 
 	void Update() {
 
-				PlayerPrefs.SetInt (("players"), 0);
-				index = PlayerPrefs.GetInt ("players", 0);
 		
 		totalcoinsinPlayersel.text = "Total Coins : " + PlayerPrefs.GetInt ("Coins", 0).ToString ();
 		buys [0].SetActive (false);

@@ -279,25 +279,36 @@ public class GameTests {
 		Assert.True (m.mainmenuplayers [1].activeSelf);
 		Assert.False (m.mainmenuplayers [0].activeSelf);
 		Assert.True (g.player.players [0].characters [1].activeSelf);
+		Assert.True (m.buys [0].activeSelf);
 		Run (g, "PlayersBuy");
 		Assert.Equal (150, PlayerPrefs.GetInt ("Coins", 0));
+		Assert.False (m.buys [0].activeSelf);
 
 		Run (g, "ramnext");
-		Assert.Same (m.krishtex [1], m.krishbalmat [0].mainTexture);
+		Assert.Same (m.ramtex [1], m.ramlaxmat [0].mainTexture);
 		Assert.True (m.buys [1].activeSelf);
 		Run (g, "leftBuyTex");
 		Assert.False (m.buys [1].activeSelf);
 		Assert.Equal (50, PlayerPrefs.GetInt ("Coins", 0));
 		Run (g, "laxnext", "rightBuyTex");
-		Assert.Same (m.baltex [1], m.krishbalmat [1].mainTexture);
+		Assert.Same (m.laxtex [1], m.ramlaxmat [1].mainTexture);
 		Assert.True (m.buys [2].activeSelf);
 		Assert.Equal (50, PlayerPrefs.GetInt ("Coins", 0));
 
 		Run (g, "PlayerSelectionBack");
 		Assert.Equal (new[] { 0 }, Pages (g));
 		Assert.False (m.playerChange.activeSelf);
-		Assert.Same (m.krishtex [1], m.krishbalmat [0].mainTexture);
-		Assert.Same (m.baltex [0], m.krishbalmat [1].mainTexture);
+		Assert.True (m.mainmenuplayers [1].activeSelf);
+		Assert.Same (m.ramtex [1], m.ramlaxmat [0].mainTexture);
+		Assert.Same (m.laxtex [0], m.ramlaxmat [1].mainTexture);
+
+		//the pair chosen is the pair of the next start
+		g = new Game ();
+		Assert.True (g.menu.mainmenuplayers [1].activeSelf);
+		Assert.True (g.player.players [1].characters [1].activeSelf);
+		Run (g, "PlayerSelection", "prevplayers", "ramnext");
+		Assert.Same (g.menu.krishtex [1], g.menu.krishbalmat [0].mainTexture);
+		Assert.Equal (0, PlayerPrefs.GetInt ("players", 1));
 	}
 
 	[Fact]
