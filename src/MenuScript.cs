@@ -70,17 +70,17 @@ public class MenuScript : MonoBehaviour {
 		urltxt = new string[3];
 		if (Application.internetReachability.ToString() != "NotReachable")
 		{
-			StartCoroutine (download ("http://promo.example/one.jpg",0));
-			StartCoroutine (download ("http://promo.example/two.jpg",1));
-			StartCoroutine (download ("http://promo.example/three.jpg",2));
+			StartCoroutine (downloadImage ("http://promo.example/one.jpg",0));
+			StartCoroutine (downloadImage ("http://promo.example/two.jpg",1));
+			StartCoroutine (downloadImage ("http://promo.example/three.jpg",2));
 
-			StartCoroutine (download1 ("http://promo.example/link1.txt",0));
-			StartCoroutine (download1 ("http://promo.example/link2.txt",1));
-			StartCoroutine (download1 ("http://promo.example/link3.txt",2));
+			StartCoroutine (downloadLink ("http://promo.example/link1.txt",0));
+			StartCoroutine (downloadLink ("http://promo.example/link2.txt",1));
+			StartCoroutine (downloadLink ("http://promo.example/link3.txt",2));
 
-			StartCoroutine (download2 ("http://promo.example/name1.txt",0));
-			StartCoroutine (download2 ("http://promo.example/name2.txt",1));
-			StartCoroutine (download2 ("http://promo.example/name3.txt",2));
+			StartCoroutine (downloadName ("http://promo.example/name1.txt",0));
+			StartCoroutine (downloadName ("http://promo.example/name2.txt",1));
+			StartCoroutine (downloadName ("http://promo.example/name3.txt",2));
 
 		}
 
@@ -109,7 +109,7 @@ public class MenuScript : MonoBehaviour {
 		Highscore.text = "High Score: " + PlayerPrefs.GetInt ("score", 0).ToString ();
 	}
 
-	IEnumerator download2(string url, int i){
+	IEnumerator downloadName(string url, int i){
 		WWW www = new WWW(url);
 		yield return www;
 		if (www.text != null) {
@@ -118,7 +118,7 @@ public class MenuScript : MonoBehaviour {
 	}
 
 	string[] urltxt;
-	IEnumerator download1(string url, int i){
+	IEnumerator downloadLink(string url, int i){
 		WWW www = new WWW(url);
 		yield return www;
 		if (www.text != null) {
@@ -127,7 +127,7 @@ public class MenuScript : MonoBehaviour {
 	}
 
 	public Image[] temp;
-	IEnumerator download(string url, int i){
+	IEnumerator downloadImage(string url, int i){
 		WWW www = new WWW(url);
 		yield return www;
 		if (www.texture != null) {
