@@ -131,9 +131,7 @@ public class MenuScript : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		if (www.texture != null) {
-			Sprite sp = new Sprite ();
-			sp = Sprite.Create (www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
-			temp [i].sprite = sp;
+			temp [i].sprite = Sprite.Create (www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
 		}
 	}
 
