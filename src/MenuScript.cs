@@ -68,7 +68,7 @@ public class MenuScript : MonoBehaviour {
 	void Start () {
 
 		urltxt = new string[3];
-		if (Application.internetReachability.ToString() != "NotReachable")
+		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
 			StartCoroutine (downloadImage ("http://promo.example/one.jpg",0));
 			StartCoroutine (downloadImage ("http://promo.example/two.jpg",1));
