@@ -397,7 +397,7 @@ public class MenuScript : MonoBehaviour {
 		individualPlayer [1].animationUpdate ();
 		mainmenuplayers [index].SetActive (true);
 		if (PlayerPrefs.GetInt ("playersBuyed", 0) == 1) {
-			PlayerPrefs.SetInt (("players"), index);
+			PlayerPrefs.SetInt ("players", index);
 		}
 	}
 
@@ -415,7 +415,7 @@ public class MenuScript : MonoBehaviour {
 		individualPlayer [1].animationUpdate ();
 		mainmenuplayers [index].SetActive (true);
 		if (PlayerPrefs.GetInt ("playersBuyed", 0) == 1) {
-			PlayerPrefs.SetInt (("players"), index);
+			PlayerPrefs.SetInt ("players", index);
 		}
 	}
 
