@@ -253,7 +253,7 @@ public class PlayerController : MonoBehaviour {
 			if (instance1 [i] != null)
 				instance1 [i].SetActive (false);
 			rand = Random.Range (0, Obstacles.Length);
-			isObstaclesActive (rand);
+			pickInactiveObstacle (rand);
 			instance1 [i] = Obstacles [rand];
 			
 			if (instance1 [i].CompareTag ("Coin")) {
@@ -287,7 +287,7 @@ public class PlayerController : MonoBehaviour {
 			if (instance3 [i] != null)
 				instance3 [i].SetActive (false);
 			rand = Random.Range (0, animals.Length);
-			isanimalsActive (rand);
+			pickInactiveAnimal (rand);
 			instance3 [i] = animals [rand];
 			
 			instance3 [i].transform.position = animalsWaypoints1[i].transform.position;
@@ -301,7 +301,7 @@ public class PlayerController : MonoBehaviour {
 			if (instance2 [i] != null)
 				instance2 [i].SetActive (false);
 			rand = Random.Range (0, Obstacles.Length);
-			isObstaclesActive (rand);
+			pickInactiveObstacle (rand);
 			instance2 [i] = Obstacles [rand];
 			
 			if (instance2 [i].CompareTag ("Coin")) {
@@ -334,7 +334,7 @@ public class PlayerController : MonoBehaviour {
 			if (instance4 [i] != null)
 				instance4 [i].SetActive (false);
 			rand = Random.Range (0, animals.Length);
-			isanimalsActive (rand);
+			pickInactiveAnimal (rand);
 			instance4 [i] = animals [rand];
 			
 			instance4 [i].transform.position = animalsWaypoints2[i].transform.position;
@@ -342,19 +342,19 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 
-	void isObstaclesActive(int  random)
+	void pickInactiveObstacle(int  random)
 	{
 		if (Obstacles [random].activeSelf == true) {
 			rand = Random.Range (0, Obstacles.Length);
-			isObstaclesActive (rand);
+			pickInactiveObstacle (rand);
 		}
 	}
 	
-	void isanimalsActive(int random)
+	void pickInactiveAnimal(int random)
 	{
 		if (animals[random].activeSelf == true) {
 			rand = Random.Range(0,animals.Length);
-			isanimalsActive(rand);
+			pickInactiveAnimal(rand);
 		}
 	}
 	
