@@ -8,7 +8,7 @@ using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-//the jobs of ../shared/jobs.md, each through the scene that the start builds, driven as its loop drives it
+//what a player does, each through the scene that the start builds, driven as its loop drives it
 public class GameTests {
 	public GameTests () {
 		PlayerPrefs.DeleteAll ();
