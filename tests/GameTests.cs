@@ -31,7 +31,7 @@ public class GameTests {
 	}
 
 	static int[] Pages (Game g) {
-		return Enumerable.Range (0, 6).Where (i => g.menu.canvasPages [i].activeSelf).ToArray ();
+		return Enumerable.Range (0, g.menu.canvasPages.Length).Where (i => g.menu.canvasPages [i].activeSelf).ToArray ();
 	}
 
 	[Fact]
